@@ -9,8 +9,7 @@ using Xunit;
 
 // Each test starts the game afresh on the start's own scenes, lets the players drop in, then plays
 // frames through the stand-in's engine.
-public class Tests
-{
+public class Tests {
     StringWriter log = new StringWriter();
 
     public Tests()

@@ -8,8 +8,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public struct Vector3
-    {
+    public struct Vector3 {
         public float x, y, z;
 
         public Vector3(float x, float y, float z)
@@ -39,22 +38,19 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
-    public struct Vector2
-    {
+    public struct Vector2 {
         public float x, y;
         public static Vector2 zero => new Vector2();
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     }
 
-    public static class Mathf
-    {
+    public static class Mathf {
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0, 1);
     }
 
-    public struct Color
-    {
+    public struct Color {
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a = 1)
@@ -76,28 +72,24 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
-    {
+    public static class Time {
         public static float deltaTime { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
     }
 
     public enum KeyCode { Backspace }
 
-    public static class Input
-    {
+    public static class Input {
         public static float GetAxis(string axis) => Engine.Axes.TryGetValue(axis, out float v) ? v : 0;
         public static bool GetKey(string key) => Engine.Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Engine.Keys.Contains(key.ToString()) && !Engine.lastKeys.Contains(key.ToString());
     }
 
-    public static class Debug
-    {
+    public static class Debug {
         public static void Log(object message) => Console.WriteLine(message);
     }
 
-    public static class Application
-    {
+    public static class Application {
         public static void Quit()
         {
             Console.WriteLine("Application: quit");
@@ -105,8 +97,7 @@ namespace UnityEngine
         }
     }
 
-    public static class PlayerPrefs
-    {
+    public static class PlayerPrefs {
         internal static Dictionary<string, float> prefs = new Dictionary<string, float>();
 
         public static float GetFloat(string key) => prefs.GetValueOrDefault(key);
@@ -114,8 +105,7 @@ namespace UnityEngine
         public static bool HasKey(string key) => prefs.ContainsKey(key);
     }
 
-    public class WaitForSeconds
-    {
+    public class WaitForSeconds {
         internal float seconds;
 
         public WaitForSeconds(float seconds) => this.seconds = seconds;
@@ -123,18 +113,15 @@ namespace UnityEngine
 
     public class SerializeField : Attribute { }
 
-    public class TooltipAttribute : Attribute
-    {
+    public class TooltipAttribute : Attribute {
         public TooltipAttribute(string tooltip) { }
     }
 
-    public class RequireComponent : Attribute
-    {
+    public class RequireComponent : Attribute {
         public RequireComponent(Type type) { }
     }
 
-    public class Rigidbody : Component
-    {
+    public class Rigidbody : Component {
         public Vector3 velocity;
         public bool isKinematic;
 
@@ -142,8 +129,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force) => velocity += force * Time.deltaTime;
     }
 
-    public class Joint : Component
-    {
+    public class Joint : Component {
         Rigidbody body;
         float rest;
 
@@ -173,33 +159,28 @@ namespace UnityEngine
 
     public class ConfigurableJoint : Joint { }
 
-    public class Collider : Component
-    {
+    public class Collider : Component {
         public bool enabled = true;
         public bool isTrigger;
     }
 
-    public class BoxCollider : Collider
-    {
+    public class BoxCollider : Collider {
         public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
     }
 
-    public class Collision
-    {
+    public class Collision {
         public GameObject gameObject;
     }
 
-    public class Renderer : Component
-    {
+    public class Renderer : Component {
         public bool enabled = true;
         public Material material = new Material();
     }
 
     public class MeshRenderer : Renderer { }
 
-    public class LineRenderer : Renderer
-    {
+    public class LineRenderer : Renderer {
         Vector3[] positions = new Vector3[0];
 
         public int positionCount
@@ -212,27 +193,23 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => positions[index];
     }
 
-    public class Material : Object
-    {
+    public class Material : Object {
         public Color color = Color.white;
         public Texture mainTexture;
     }
 
-    public class Camera : Behaviour
-    {
+    public class Camera : Behaviour {
         public float fieldOfView = 60;
     }
 
-    public class AnimationState
-    {
+    public class AnimationState {
         public string name;
         public float normalizedSpeed = 1;
 
         public override string ToString() => name + " x" + normalizedSpeed;
     }
 
-    public class Animation : Behaviour
-    {
+    public class Animation : Behaviour {
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState { name = name };
@@ -240,8 +217,7 @@ namespace UnityEngine
         public void Play() => Console.WriteLine("Animation: " + gameObject.name + " " + string.Join(" ", states.Values));
     }
 
-    public class Animator : Behaviour
-    {
+    public class Animator : Behaviour {
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) => bools[name] = value;
@@ -250,21 +226,18 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class AudioSource : Behaviour
-    {
+    public class AudioSource : Behaviour {
         public AudioClip clip;
 
         public void Play() => Console.WriteLine("Sound: " + gameObject.name + " plays " + clip);
         public void PlayOneShot(AudioClip clip, float volume) => Console.WriteLine("Sound: " + gameObject.name + " plays " + clip + " at " + volume);
     }
 
-    public class Texture : Object
-    {
+    public class Texture : Object {
         public int width, height;
     }
 
-    public class Texture2D : Texture
-    {
+    public class Texture2D : Texture {
         Color[] pixels;
 
         public Texture2D(int width, int height)
@@ -287,8 +260,7 @@ namespace UnityEngine
     }
 
     // Stands in for the camera device: a test pattern of bands that move with time.
-    public class WebCamTexture : Texture
-    {
+    public class WebCamTexture : Texture {
         public WebCamTexture()
         {
             width = 64;
