@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 //mostly for being on the main menu
 public class DonDestroyMeOnLoad : MonoBehaviour {
+
+    static Dictionary<string, GameObject> kept = new Dictionary<string, GameObject>();
 
     void Awake()
     {
@@ -8,13 +11,15 @@ public class DonDestroyMeOnLoad : MonoBehaviour {
     }       
 
     /// <summary>
-    /// Runs after every Awake, so a copy already carried over from an earlier scene is the one Find
-    /// returns and this newer one is destroyed.
+    /// The first copy of a name is kept, so when one is already carried over from an earlier scene
+    /// this newer one is destroyed.
     /// </summary>
     void Start()
     {
-        GameObject temp = GameObject.Find(this.gameObject.name);
-        if (temp != gameObject)
+        GameObject temp;
+        if (kept.TryGetValue(this.gameObject.name, out temp) && temp)
             Destroy(gameObject);
+        else
+            kept[this.gameObject.name] = gameObject;
     }
 }

@@ -14,7 +14,7 @@ public class Player : MonoBehaviour {
     // Important Bits
     private Rigidbody playerRB;
     [SerializeField]
-    private float PlayerMovementSpeed = 500;
+    private float PlayerMovementSpeed = 500 / 60f;
     [SerializeField]
     private GameObject playerModel;
 
@@ -71,9 +71,8 @@ public class Player : MonoBehaviour {
             GetComponent<Rigidbody>().isKinematic = false;
 
             Vector3 move = new Vector3(Input.GetAxis(joyX), 0, Input.GetAxis(joyY));
-            // Speed is scaled by frame time, so with 500 and a 60 fps frame full stick gives about
-            // 8.3 units per second.
-            playerRB.velocity = move * Time.deltaTime * PlayerMovementSpeed;
+            // Velocity is per second, so full stick gives about 8.3 units per second at any frame rate.
+            playerRB.velocity = move * PlayerMovementSpeed;
 
             playerModel.transform.LookAt(transform.position + move);
         }

@@ -5,9 +5,7 @@ public class ResetGame : MonoBehaviour {
 
 	void Update ()
     {
-	    // Held rather than pressed, so the scene at index 0 is loaded again every frame the key
-	    // stays down.
-	    if(Input.GetKey("`"))
+	    if(Input.GetKeyDown("`"))
         {
             SceneManager.LoadScene(0, LoadSceneMode.Single);
         }

@@ -27,6 +27,7 @@ public class WebcamPhotoCamera : MonoBehaviour {
 
         //Encode to a PNG
         byte[] bytes = photo.EncodeToPNG();
+        Destroy(photo);
         //Write out the PNG
         File.WriteAllBytes(name, bytes);
     }

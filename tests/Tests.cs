@@ -78,6 +78,8 @@ public class Tests {
         Assert.Equal(-500 / 60f, Go("PlayerR").GetComponent<Rigidbody>().velocity.z, 3);
         Assert.Equal(1, Go("PlayerL").transform.Find("Model").transform.forward.x, 3);
         Assert.Equal(-1, Go("PlayerR").transform.Find("Model").transform.forward.z, 3);
+        Engine.Tick(1 / 30f);
+        Assert.Equal(500 / 60f, Go("PlayerL").GetComponent<Rigidbody>().velocity.x, 3);
     }
 
     [Fact]
