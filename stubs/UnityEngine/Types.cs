@@ -81,7 +81,6 @@ namespace UnityEngine
 
     public static class Input {
         public static float GetAxis(string axis) => Engine.Axes.TryGetValue(axis, out float v) ? v : 0;
-        public static bool GetKey(string key) => Engine.Keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => GetKeyDown(key.ToString());
         public static bool GetKeyDown(string key) => Engine.Keys.Contains(key) && !Engine.lastKeys.Contains(key);
     }
